@@ -61,9 +61,10 @@ namespace Alveren.Email.Tests
             email.IsBodyHTML = false;
             email.SendDate = new DateTime(2026, 12, 13, 10, 30, 15, 123);
 
-            Email back = Emails.FromXML(email.ToXML());
+            string xml = email.ToXML();
+            Email back = Emails.FromXML(xml);
 
-            Assert.Equal(email.ToXML(), back.ToXML());
+            Assert.Equal(xml, back.ToXML());
             Assert.False(back.IsBodyHTML);
             Assert.Equal(new[] { " to@example.com ", "second@example.com" }, back.To);
             Assert.Equal(new[] { "cc@example.com" }, back.CC);
@@ -71,7 +72,7 @@ namespace Alveren.Email.Tests
             Assert.True(back.Equals(email));
 
             Email blank = new Email();
-            Email read = blank.FromXML(email.ToXML());
+            Email read = blank.FromXML(xml);
             Assert.NotSame(blank, read);
             Assert.Equal("Report", read.Subject);
             Assert.Equal(new Email { SendDate = blank.SendDate }.ToXML(), blank.ToXML());
