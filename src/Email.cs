@@ -147,7 +147,7 @@ namespace Alveren.Email
             // only as false.
             try
             {
-                MailMessage message = new MailMessage();
+                using MailMessage message = new MailMessage();
 
                 message.IsBodyHtml = _IsBodyHTML;
 
@@ -180,7 +180,7 @@ namespace Alveren.Email
                 // The same address goes in both From and Sender.
                 message.Sender = new MailAddress(_senderEmail, _senderName);
 
-                System.Net.Mail.SmtpClient client = new System.Net.Mail.SmtpClient(_SmtpClient);
+                using System.Net.Mail.SmtpClient client = new System.Net.Mail.SmtpClient(_SmtpClient);
                 client.Send(message);
 
                 return true;
