@@ -26,14 +26,10 @@ namespace Alveren.Email
         /// </summary>
         public static Email FromXML(string xml)
         {
-            Email _email = null;
-
             StringReader read = new StringReader(xml);
             XmlSerializer serializer = new XmlSerializer(typeof(Email));
 
-            _email = (Email)serializer.Deserialize(read);
-
-            return _email;
+            return (Email)serializer.Deserialize(read);
         }
 
     }
